@@ -107,7 +107,7 @@ namespace BMS_NOVA
                  for (var i = 0; i < len; i++)
                  {
                     // Frame i starts at pt + i * SizeOf(VCI_CAN_OBJ).
-                    VCI_CAN_OBJ obj =(VCI_CAN_OBJ)System.Runtime.InteropServices.Marshal.PtrToStructure((IntPtr)((UInt32)pt + i * System.Runtime.InteropServices.Marshal.SizeOf(typeof(VCI_CAN_OBJ))), typeof(VCI_CAN_OBJ));
+                    VCI_CAN_OBJ obj =(VCI_CAN_OBJ)System.Runtime.InteropServices.Marshal.PtrToStructure((IntPtr)((Int64)pt + i * System.Runtime.InteropServices.Marshal.SizeOf(typeof(VCI_CAN_OBJ))), typeof(VCI_CAN_OBJ));
                     //Read a frame of data to the receive buffer
                     CAN_Struct CAN_data = new CAN_Struct();
                     for (int j = 0; j < obj.DataLen; j++)
