@@ -27,8 +27,11 @@ namespace BMS_NOVA
     /// </summary>
     public static void SendCAN(CAN_Struct CAN_data)
     {
-        Process.CanTxMsg.CAN_Buff[(Process.CanTxMsg.nPos + Process.CanTxMsg.nLen) % 200] = CAN_data;
-        Process.CanTxMsg.nLen++;       
+        lock (Process.CanTxMsg)
+        {
+            Process.CanTxMsg.CAN_Buff[(Process.CanTxMsg.nPos + Process.CanTxMsg.nLen) % 200] = CAN_data;
+            Process.CanTxMsg.nLen++;       
+        }
     }
 
     /// <summary>
@@ -37,9 +40,12 @@ namespace BMS_NOVA
     public static CAN_Struct RecCAN()
     {
         CAN_Struct CAN_data;
-        CAN_data = Process.CanRxMsg.CAN_Buff[Process.CanRxMsg.nPos%200];
-        Process.CanRxMsg.nPos = (Process.CanRxMsg.nPos+1)%200;
-        Process.CanRxMsg.nLen--;
+        lock (Process.CanRxMsg)
+        {
+            CAN_data = Process.CanRxMsg.CAN_Buff[Process.CanRxMsg.nPos%200];
+            Process.CanRxMsg.nPos = (Process.CanRxMsg.nPos+1)%200;
+            Process.CanRxMsg.nLen--;
+        }
         return CAN_data;
     } 
 
@@ -84,8 +90,11 @@ namespace BMS_NOVA
              //Send data
              USB_CAN.VCI_Transmit(CANSet.canSet.DeviceType, 0, 0, ref sendObj, 1);
                   
-             Process.CanTxMsg.nPos = (Process.CanTxMsg.nPos + 1) % 200;
-             Process.CanTxMsg.nLen--;
+             lock (Process.CanTxMsg)
+             {
+                Process.CanTxMsg.nPos = (Process.CanTxMsg.nPos + 1) % 200;
+                Process.CanTxMsg.nLen--;
+             }
              Process.CanTxMsg.UsedFlag = 0;
           }
           #endregion
@@ -118,12 +127,16 @@ namespace BMS_NOVA
                     CAN_data.CAN_DLC = obj.DataLen;
                     CAN_data.CAN_Id = obj.ID;
                     CAN_data.CAN_IDE = obj.ExternFlag;
-                    Process.CanRxMsg.CAN_Buff[(Process.CanRxMsg.nLen + Process.CanRxMsg.nPos) % 200] = CAN_data;
-                    Process.CanRxMsg.nLen++;
-                    // The count is held at 200, the ring size.
-                    if (Process.CanRxMsg.nLen >= 200)
+                    lock (Process.CanRxMsg)
                     {
-                        Process.CanRxMsg.nLen = 200;
+                       Process.CanRxMsg.CAN_Buff[(Process.CanRxMsg.nLen + Process.CanRxMsg.nPos) % 200] = CAN_data;
+                       Process.CanRxMsg.nLen++;
+                       // A full ring drops its oldest frame: the count is held at 200, the ring size.
+                       if (Process.CanRxMsg.nLen > 200)
+                       {
+                           Process.CanRxMsg.nLen = 200;
+                           Process.CanRxMsg.nPos = (Process.CanRxMsg.nPos + 1) % 200;
+                       }
                     }
                  }
                  // The unmanaged buffer is allocated and freed within the same pass.

@@ -35,6 +35,36 @@ namespace BMS_NOVA.Tests
         }
 
         [Fact]
+        public void Frames_read_while_the_worker_receives_come_once_each_and_in_order()
+        {
+            Process_Data_Task.t.Abort();
+            string[] frames = new string[4000];
+            for (int i = 0; i < frames.Length; i++)
+            {
+                frames[i] = "300#" + i.ToString("X4");
+            }
+            try
+            {
+                // A lost count shows only now and then, so the frames are read several times over.
+                for (int round = 0; round < 20; round++)
+                {
+                    ProgramFixture.Open(frames);
+                    for (int i = 0; i < frames.Length; i++)
+                    {
+                        Assert.True(SpinWait.SpinUntil(() => Process.CanRxMsg.nLen > 0, 5000));
+                        CAN_Struct frame = Process_CAN_Task.RecCAN();
+                        Assert.Equal(i, frame.CAN_Data[0] << 8 | frame.CAN_Data[1]);
+                    }
+                }
+            }
+            finally
+            {
+                ProgramFixture.Close();
+                new Process_Data_Task();
+            }
+        }
+
+        [Fact]
         public void SendCAN_queues_at_the_slot_after_the_tail_of_the_ring()
         {
             ProgramFixture.Close();
