@@ -89,6 +89,8 @@ namespace BMS_NOVA
                   // dropped.
                   if (CANSet.botton_CANOpen_Flag == 0)
                   {
+                     if (updata_struct.File != null)
+                        updata_struct.File.Close();
                      updata_struct.file = null;
                      updata_struct.UpDataStatus = 0x00;
                      updata_struct.DeviceSelect = 0x00;
@@ -122,10 +124,22 @@ namespace BMS_NOVA
 
                }
             }
-            catch (IOException er)    //有异常
+            catch (Exception er) when (er is IOException || er is UnauthorizedAccessException)    //有异常
             {
-                Console.WriteLine(er.Message);  
+                // The image could not be read: the update ends here, as it does on a timeout.
+                aTimer.Stop();
+                aTimer.Dispose();
+                MessageBox.Show(er.Message);
+                updata_struct.UpDataStatus = 0;
+                new Process_Data_Task();
+                Process_UpDataDisplay_Task.t.Abort();
             } 
+            finally
+            {
+                // Every abort of this thread ends here, so the image file is never left open.
+                if (updata_struct.File != null)
+                    updata_struct.File.Close();
+            }
         }
 
     /// <summary>
