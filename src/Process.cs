@@ -18,7 +18,7 @@ namespace BMS_NOVA
         /// <summary>
         /// Fields 0..51 of each module, as decimal text.
         /// </summary>
-        public static List<List<string>> test = new List<List<string>>();
+        public static List<List<string>> fieldList = new List<List<string>>();
         /// <summary>
         /// Rows of each module waiting to be written to its file.
         /// </summary>
@@ -39,7 +39,7 @@ namespace BMS_NOVA
 
         /// <summary>
         /// The header row of the record files, in the order of Process_Save_file_Task's rows. Fn is
-        /// field n of test.
+        /// field n of fieldList.
         /// </summary>
         public static List<string> dataName = new List<string>(("Module,Date,Time,F49,F1,F2,F3,F4,F5,F6,F7,F24,F25,F26,F43,F42,F32,F33,F34,F35,F37,F39,F38,F40,F47,F48,Alarm,F29,F44,F41,F30,"
             + "Bit0,Bit1,Bit2,Bit3,Bit4,Bit5,Bit6,Bit7,Bit8,Bit9,Bit10,Bit11,Bit12,Bit13,Bit14,Bit15,"
@@ -55,7 +55,7 @@ namespace BMS_NOVA
                 {
                     fields.Add("0");
                 }
-                test.Add(fields);
+                fieldList.Add(fields);
                 recordList.Add(new List<List<string>>());
                 TimeList.Add(new UInt16[17]);
                 detail_data[i] = new Struct_Detail();

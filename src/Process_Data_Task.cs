@@ -8,7 +8,7 @@ namespace BMS_NOVA
     /// Decodes the module frames in the receive ring into Process's readings on one background
     /// thread. A module frame has the standard ID 0x100 + i for module index i (row "01" is i = 0);
     /// byte 0 is the reading number n and bytes 1-2 its value, high byte first. n 0-51 is
-    /// test[i][n], 52-67 detail_data[i].Vol[n-52], 68-73 detail_data[i].Temp[n-68] and 74-90
+    /// fieldList[i][n], 52-67 detail_data[i].Vol[n-52], 68-73 detail_data[i].Temp[n-68] and 74-90
     /// TimeList[i][n-74]; each such frame adds one to count[i]. Any other frame is dropped.
     /// </summary>
     public class Process_Data_Task
@@ -48,7 +48,7 @@ namespace BMS_NOVA
             UInt16 value = (UInt16)((CAN_data.CAN_Data[1] << 8) | CAN_data.CAN_Data[2]);
             if (n < 52)
             {
-                Process.test[i][n] = value.ToString();
+                Process.fieldList[i][n] = value.ToString();
             }
             else if (n < 68)
             {

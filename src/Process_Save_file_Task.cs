@@ -84,7 +84,7 @@ namespace BMS_NOVA
         private void SaveRecord()
         { 
             List<string> data;
-            for (int i = 0; i < Process.test.Count; i++) //解析data数据
+            for (int i = 0; i < Process.fieldList.Count; i++) //解析data数据
             {
                 if (Process.count[i] <= 0)
                 {
@@ -98,42 +98,42 @@ namespace BMS_NOVA
                 data.Add((i+1).ToString("D2"));
                 data.Add(DateTime.Now.ToShortDateString());
                 data.Add(DateTime.Now.ToLongTimeString());
-                data.Add(("+" +Process.test[i][49]+ "+"));
-                data.Add(Process.test[i][1]);
-                data.Add(Process.test[i][2]);
-                data.Add(Process.test[i][3]);
-                data.Add(Process.test[i][4]);
-                data.Add(Process.test[i][5]);
-                data.Add(Process.test[i][6]);
-                data.Add(Process.test[i][7]);
-                data.Add(Process.test[i][24]);
-                data.Add(Process.test[i][25]);
-                data.Add(Process.test[i][26]);
-                data.Add(Process.test[i][43]);
-                data.Add(Process.test[i][42]);
-                data.Add(Process.test[i][32]);
-                data.Add(Process.test[i][33]);
-                data.Add(Process.test[i][34]);
-                data.Add(Process.test[i][35]);
-                data.Add(Process.test[i][37]);
-                data.Add(Process.test[i][39]);
-                data.Add(Process.test[i][38]);
-                data.Add(Process.test[i][40]);
-                data.Add(Process.test[i][47]);
-                data.Add(Process.test[i][48]);
+                data.Add(("+" +Process.fieldList[i][49]+ "+"));
+                data.Add(Process.fieldList[i][1]);
+                data.Add(Process.fieldList[i][2]);
+                data.Add(Process.fieldList[i][3]);
+                data.Add(Process.fieldList[i][4]);
+                data.Add(Process.fieldList[i][5]);
+                data.Add(Process.fieldList[i][6]);
+                data.Add(Process.fieldList[i][7]);
+                data.Add(Process.fieldList[i][24]);
+                data.Add(Process.fieldList[i][25]);
+                data.Add(Process.fieldList[i][26]);
+                data.Add(Process.fieldList[i][43]);
+                data.Add(Process.fieldList[i][42]);
+                data.Add(Process.fieldList[i][32]);
+                data.Add(Process.fieldList[i][33]);
+                data.Add(Process.fieldList[i][34]);
+                data.Add(Process.fieldList[i][35]);
+                data.Add(Process.fieldList[i][37]);
+                data.Add(Process.fieldList[i][39]);
+                data.Add(Process.fieldList[i][38]);
+                data.Add(Process.fieldList[i][40]);
+                data.Add(Process.fieldList[i][47]);
+                data.Add(Process.fieldList[i][48]);
                 // Summary priority: a nonzero field 8 gives "1", then field 45 gives "2", then
                 // field 46 gives "3". Otherwise it is "Normal".
-                if(Process.test[i][8] != "0"){ data.Add("1"); }
-                else{if(Process.test[i][45]!="0"){ data.Add("2"); }else{if (Process.test[i][46] != "0") { data.Add("3"); } else data.Add("Normal"); }}
-                data.Add(Process.test[i][29]);
-                data.Add(Process.test[i][44]);
-                data.Add(Process.test[i][41]);
-                data.Add(Process.test[i][30]);
+                if(Process.fieldList[i][8] != "0"){ data.Add("1"); }
+                else{if(Process.fieldList[i][45]!="0"){ data.Add("2"); }else{if (Process.fieldList[i][46] != "0") { data.Add("3"); } else data.Add("Normal"); }}
+                data.Add(Process.fieldList[i][29]);
+                data.Add(Process.fieldList[i][44]);
+                data.Add(Process.fieldList[i][41]);
+                data.Add(Process.fieldList[i][30]);
 
                 // UInt16.Parse throws unless each field holds decimal text from 0 to 65535.
-                UInt16 a = UInt16.Parse(Process.test[i][8]);  //检测模块报警信息
-                UInt16 b = UInt16.Parse(Process.test[i][45]);
-                UInt16 c = UInt16.Parse(Process.test[i][46]);
+                UInt16 a = UInt16.Parse(Process.fieldList[i][8]);  //检测模块报警信息
+                UInt16 b = UInt16.Parse(Process.fieldList[i][45]);
+                UInt16 c = UInt16.Parse(Process.fieldList[i][46]);
                 // Each bit uses the same priority. For example, a=0x0001 and b=0x0003 give "1" for
                 // bit 0 and "2" for bit 1.
                 for (int j = 0; j < 16; j++)
@@ -155,8 +155,8 @@ namespace BMS_NOVA
                 {
                     data.Add(Process.TimeList[i][b1].ToString());
                 }
-                data.Add(Process.test[i][50]);
-                data.Add(Process.test[i][51]);
+                data.Add(Process.fieldList[i][50]);
+                data.Add(Process.fieldList[i][51]);
             }
                
         }

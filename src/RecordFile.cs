@@ -67,7 +67,7 @@ namespace BMS_NOVA
         //插入数据到Excel表格
         public void InsertExeclRow()
         {
-            for (int i = 0; i < Process.test.Count; i++)
+            for (int i = 0; i < Process.fieldList.Count; i++)
             {
                 // The header is written only when rows are pending, so modules with nothing to
                 // write create no file.

@@ -19,12 +19,12 @@ namespace BMS_NOVA.Tests
                 "102#051234", "102#370CE4", "103#490019", "103#5A0020");
             Assert.True(ProgramFixture.WaitFor(() => Process.count[2] == 2 && Process.count[3] == 2));
 
-            Assert.Equal("4660", Process.test[2][5]);
+            Assert.Equal("4660", Process.fieldList[2][5]);
             Assert.Equal(3300, Process.detail_data[2].Vol[3]);
             Assert.Equal(25, Process.detail_data[3].Temp[5]);
             Assert.Equal(32, Process.TimeList[3][16]);
             Assert.Equal(0, Process.count[4]);
-            Assert.Equal("0", Process.test[4][5]);
+            Assert.Equal("0", Process.fieldList[4][5]);
         }
 
         [Fact]
