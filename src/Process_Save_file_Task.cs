@@ -31,7 +31,7 @@ namespace BMS_NOVA
             fileThread.IsBackground = true;
             fileThread.Start();
 
-            workThread = new Thread(new ThreadStart(Function));
+            workThread = new Thread(new ThreadStart(SaveEverySecond));
             workThread.IsBackground = true;
             workThread.Start();
 
@@ -39,7 +39,7 @@ namespace BMS_NOVA
 
         }
         
-        private void Function()
+        private void SaveEverySecond()
         {
             while (true)
             {
@@ -131,14 +131,14 @@ namespace BMS_NOVA
                 data.Add(Process.fieldList[i][30]);
 
                 // UInt16.Parse throws unless each field holds decimal text from 0 to 65535.
-                UInt16 a = UInt16.Parse(Process.fieldList[i][8]);  //检测模块报警信息
-                UInt16 b = UInt16.Parse(Process.fieldList[i][45]);
-                UInt16 c = UInt16.Parse(Process.fieldList[i][46]);
-                // Each bit uses the same priority. For example, a=0x0001 and b=0x0003 give "1" for
+                UInt16 alarm1 = UInt16.Parse(Process.fieldList[i][8]);  //检测模块报警信息
+                UInt16 alarm2 = UInt16.Parse(Process.fieldList[i][45]);
+                UInt16 alarm3 = UInt16.Parse(Process.fieldList[i][46]);
+                // Each bit uses the same priority. For example, alarm1=0x0001 and alarm2=0x0003 give "1" for
                 // bit 0 and "2" for bit 1.
                 for (int j = 0; j < 16; j++)
                 {
-                    if ((a & (1 << j)) != 0) data.Add("1"); else {if((b & (1<<j))!=0)data.Add("2"); else {if ((c & (1 << j)) != 0) data.Add("3"); else data.Add("0"); } }                        
+                    if ((alarm1 & (1 << j)) != 0) data.Add("1"); else {if((alarm2 & (1<<j))!=0)data.Add("2"); else {if ((alarm3 & (1 << j)) != 0) data.Add("3"); else data.Add("0"); } }                        
                 }
                               
                 for(int a1 = 0;a1< 16;a1++) //电压值

@@ -13,7 +13,7 @@ namespace BMS_NOVA
     /// </summary>
     class Process_UpData_Task
     {
-    public static byte send_data = 0;
+    public static byte handshake_sum = 0;
     public static Thread t;
 
     public static UpData_Strcut updata_struct = new UpData_Strcut();
@@ -174,9 +174,9 @@ namespace BMS_NOVA
               {              
                  // The reply on 0x6FF must carry 0x4E in byte 1 and, in byte 0, the byte sum of
                  // the last handshake frame.
-                 if ((CAN_data.CAN_Id == 0x6FF) && (CAN_data.CAN_Data[1] == 0x4E) && (CAN_data.CAN_Data[0] == send_data))
+                 if ((CAN_data.CAN_Id == 0x6FF) && (CAN_data.CAN_Data[1] == 0x4E) && (CAN_data.CAN_Data[0] == handshake_sum))
                  {
-                    send_data = 0x00;
+                    handshake_sum = 0x00;
                     updata_struct.FrameNum = 0;
                     Read_Empty_Buff();
                     updata_struct.UpDataStatus = 0x02;   
@@ -196,7 +196,7 @@ namespace BMS_NOVA
                     CAN.CAN_Data[6] = 0x44;
                     CAN.CAN_Data[7] = 0x4C;
                     // The sum is kept to 8 bits. For example, bytes totalling 0x2A5 give 0xA5.
-                    send_data = (byte)(CAN.CAN_Data[0] + CAN.CAN_Data[1] + CAN.CAN_Data[2] + CAN.CAN_Data[3] + CAN.CAN_Data[4] + CAN.CAN_Data[5] + CAN.CAN_Data[6] + CAN.CAN_Data[7]);
+                    handshake_sum = (byte)(CAN.CAN_Data[0] + CAN.CAN_Data[1] + CAN.CAN_Data[2] + CAN.CAN_Data[3] + CAN.CAN_Data[4] + CAN.CAN_Data[5] + CAN.CAN_Data[6] + CAN.CAN_Data[7]);
                     Read_Empty_Buff();
                     Process_CAN_Task.SendCAN(CAN);
                     updata_struct.startones++;
@@ -253,7 +253,7 @@ namespace BMS_NOVA
               {
                   // Number of 8-byte frames, rounded up. For example, 20 bytes need 3 frames. data
                   // is new on each call, so the short last frame is padded with zeros.
-                  Int64 a = (updata_struct.File.Length + 7) / 8;
+                  Int64 frameTotal = (updata_struct.File.Length + 7) / 8;
 
                   // The first frame goes out at once. Each later frame waits for any 0x6FF frame,
                   // whose content is not checked.
@@ -263,14 +263,14 @@ namespace BMS_NOVA
                     if (updata_struct.FrameNum != 0)
                     {
                        // For example, frame 150 of 600 gives 25 percent.
-                       updata_struct.Precent = (int)(updata_struct.FrameNum * 100 / a);
+                       updata_struct.Precent = (int)(updata_struct.FrameNum * 100 / frameTotal);
                     }
                     else
                     {
                        updata_struct.Precent = 0;
                     }
 
-                    if (updata_struct.FrameNum >= (updata_struct.File.Length + 7) / 8)  //当貌似发送完成 
+                    if (updata_struct.FrameNum >= frameTotal)  //当貌似发送完成 
                     {
                         updata_struct.Precent = 100;
                         updata_struct.UpDataStatus = 0x05;
