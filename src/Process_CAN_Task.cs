@@ -71,12 +71,12 @@ namespace BMS_NOVA
           if ((Process.CanTxMsg.UsedFlag == 0) && (Process.CanTxMsg.nLen > 0))
           {
             VCI_CAN_OBJ sendObj = new VCI_CAN_OBJ();
-            CAN_Struct CAN_data = new CAN_Struct();
+            CAN_Struct CAN_data;
                   
             Process.CanTxMsg.UsedFlag = 1;
             CAN_data = Process.CanTxMsg.CAN_Buff[Process.CanTxMsg.nPos % 200];
             //Read the frame of the send buffer
-            for (int i = 0; i < Process.CanTxMsg.CAN_Buff[Process.CanTxMsg.nPos % 200].CAN_DLC; i++)
+            for (int i = 0; i < CAN_data.CAN_DLC; i++)
             {
                 CAN_data.CAN_Data[i] ^= 0;
                 sendObj.Data[i] = CAN_data.CAN_Data[i];

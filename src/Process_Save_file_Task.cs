@@ -46,7 +46,7 @@ namespace BMS_NOVA
                 Thread.Sleep(1000);
                 // The snapshot is refreshed every second, even while saving is off. Only the first
                 // 80 entries are copied.
-                Array.Copy(Process.detail_data, Process.detail_data_Save, 80); //将数据复制到保存区
+                Array.Copy(Process.detail_data, Process.detail_data_Save, Process.ModuleNum); //将数据复制到保存区
                 Process.basic_data_Save = Process.basic_data;   //将数据复制到保存区
                 // While SaveUseing is 0, neither rows nor the 30-pass count advance.
                 if (SaveUseing == 0)   //停止保存数据到excel

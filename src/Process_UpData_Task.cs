@@ -148,10 +148,9 @@ namespace BMS_NOVA
     /// </summary>
     private static void Read_Empty_Buff()
     {
-      CAN_Struct CAN = new CAN_Struct();
       while (Process.CanRxMsg.nLen > 0)
       {
-          CAN = Process_CAN_Task.RecCAN();
+          Process_CAN_Task.RecCAN();
       }
     }
 
@@ -279,7 +278,7 @@ namespace BMS_NOVA
                     }
                     // The file position is set from FrameNum on every frame, so each frame reads
                     // its own 8-byte slice.
-                    updata_struct.File.Seek((Int64)(updata_struct.FrameNum * 8), SeekOrigin.Begin); 
+                    updata_struct.File.Seek(updata_struct.FrameNum * 8, SeekOrigin.Begin); 
                     updata_struct.File.Read(data, 0, 8);
  
                     CAN.CAN_Id = 0x7FF;

@@ -18,7 +18,6 @@ namespace BMS_NOVA
         /// </summary>
         public RecordFile(List<string> name,string filename)
         {
-            DateTime dateTime = DateTime.Now;
             string exePath = System.AppDomain.CurrentDomain.SetupInformation.ApplicationBase;
             string Path_File="";
             if (filename==null)
@@ -36,31 +35,24 @@ namespace BMS_NOVA
             {
                 Directory.CreateDirectory(Path_File);//不存在则创建该文件夹
             }
-             string filename1 = null;
             // filePath is only a name prefix. At 9 o'clock module index 0 writes to "9U01.csv" in
             // that day's folder.
-            filename1 = Path_File + "\\" +  DateTime.Now.Hour.ToString()+"U";
-            filePath = filename1;
+            filePath = Path_File + "\\" +  DateTime.Now.Hour.ToString()+"U";
         }
         void TitelExecl(int number)
         {
             // Only data mode has a header here. In sheet mode the prefix keeps the hour from
             // construction.
             if (dataName == null) return;
-            DateTime dateTime;
-            dateTime = new DateTime();
-            dateTime = DateTime.Now;
             string exePath = System.AppDomain.CurrentDomain.SetupInformation.ApplicationBase;
             string Path_File = exePath + ".\\Record" + "\\" + DateTime.Now.ToString("yyyy-MM-dd");
             if (!Directory.Exists(Path_File))
             {
                 Directory.CreateDirectory(Path_File);//不存在则创建该文件夹
             }
-            string filename1 = null;
-            filename1 = Path_File + "\\" + DateTime.Now.Hour.ToString() + "U";
             // Rebuilt on every call so rows written after the hour or date changes go to a new
             // file.
-            filePath = filename1;      
+            filePath = Path_File + "\\" + DateTime.Now.Hour.ToString() + "U";
             if (!File.Exists(filePath + (number + 1).ToString("D2") + ".csv")) OpCsv(filePath + (number + 1).ToString("D2") + ".csv", dataName);
         }
 
@@ -98,7 +90,6 @@ namespace BMS_NOVA
                 using (StreamWriter sw = new StreamWriter(fs, System.Text.Encoding.Default))
                 {
                     StringBuilder sb = new StringBuilder();
-                    sb.Clear();
                     for (int i = 0; i < LineDataList.Count; i++)
                     {
                         sb.Append(string.Format("{0},", LineDataList[i].ToString()));
@@ -114,8 +105,7 @@ namespace BMS_NOVA
         public static string[] ReadCsv(string csvPath)
         {
             // Uses the same Encoding.Default as OpCsv, so text written there reads back unchanged.
-            string[] reader = System.IO.File.ReadAllLines(csvPath, System.Text.Encoding.Default);
-            return reader;
+            return System.IO.File.ReadAllLines(csvPath, System.Text.Encoding.Default);
         }
         public void InsertExeclRow_1(List<string> inData, string sheetName)//插入数据的方法
         {
